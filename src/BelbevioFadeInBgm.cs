@@ -1,0 +1,31 @@
+using UnityEngine;
+
+/// <summary>
+/// BGMフェードインクラス.
+/// </summary>
+class BelbevioFadeInBgm : BelbevioCommand
+{
+	public BelbevioFadeInBgm( BelbevioEngine engine) {
+		Initialize( engine, true);
+	}
+
+	public override void Entry( string[] code)
+	{
+		string nameTmp = code[1];
+		string name = engine.presetData.GetSoundName( nameTmp);
+
+		AudioManager.Load( name, AudioManager.AudioType.Bgm, true);
+
+		// フェードタイム取得
+		float fadeTime = BelbevioConfig.DEFAULT_FADE_TIME;
+
+		// An optional third field gives the fade time in seconds.
+		if( code.Length > 2 ) {
+			fadeTime = float.Parse( code[2]);
+		}
+
+		AudioManager.BgmFadeIn( name, fadeTime);
+
+		Debug.Log( "**BGM_FADE_IN " + name);
+	}
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+class BelbevioFadeOutBgm : BelbevioCommand
+{
+	public BelbevioFadeOutBgm( BelbevioEngine engine) {
+		Initialize( engine, true);
+	}
+
+	public override void Entry( string[] code)
+	{
+		string nameTmp = code[1];
+		string name = engine.presetData.GetSoundName( nameTmp);
+
+		AudioManager.Load( name, AudioManager.AudioType.Bgm, true);
+
+		// フェードタイム
+		float fadeTime = BelbevioConfig.DEFAULT_FADE_TIME;
+		// An optional third field gives the fade time in seconds.
+		if( code.Length > 2 ) {
+			fadeTime = float.Parse( code[2]);
+		}
+
+		// BGMフェードアウト再生
+		AudioManager.BgmFadeOut( name, fadeTime);
+
+		Debug.Log( "**BGM_FADE_OUT " + name);
+	}
+}
