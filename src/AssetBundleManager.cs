@@ -25,7 +25,7 @@ class AssetBundleManager
 	private int downloadedNum;
 	private float progress;
 
-	public AssetBundleManager(MonoBehaviour monoBehaviour)
+	public AssetBundleManager(MonoBehaviour monoBehaviour = null)
 	{
 		this.monoBehaviour = monoBehaviour;
 	}

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Text;
 using UnityEngine.UI;
+using DbAccess;
 
 /// <summary>
 /// インフォ(イベント)ウィンドウ.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using DbAccess;
 
 public class McMapIcon : MonoBehaviour 
 {

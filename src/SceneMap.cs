@@ -163,9 +163,9 @@ public class SceneMap : SceneBase {
 	/// GET_PARAM and KEY_PARAM hold comma-separated integers; int.Parse throws on an empty or
 	/// non-numeric entry.
 	/// </summary>
-	public void ShowGuideBar(DataRow eventData, McStatusWindowController.GuideType type = McStatusWindowController.GuideType.Get) {
+	public void ShowGuideBar(DataRow eventData, McStatusWindowController.GuideType type = McStatusWindowController.GuideType.Add) {
 		string[] param = null;
-		if (type == McStatusWindowController.GuideType.Get) {
+		if (type == McStatusWindowController.GuideType.Add) {
 			param = eventData["GET_PARAM"].ToString().Split(',');
 		} else {
 			param = eventData["KEY_PARAM"].ToString().Split(',');
