@@ -23,7 +23,7 @@ class BelbevioCrossFadeBgm : BelbevioCommand
 			fadeTime = float.Parse( code[3]);
 		}
 
-		AudioManager.BgmCrossFade( nameBefore, nameAfter, fadeTime);
+		AudioManager.BgmCrossFade( nameAfter, nameBefore, fadeTime);
 
 		Debug.Log( "**BGM_CROSS_FADE " + nameBefore + ", " + nameAfter);
 	}

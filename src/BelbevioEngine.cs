@@ -381,6 +381,16 @@ class BelbevioEngine {
 
     // ゲームデータをセーブ
     public void SaveGameData() {
+        // Each command stores its own state, then the engine its position and the parameters.
+        BelbevioCommand[] commands = commandList.ToArray();
+        for(int i=0; i<commands.Length; i++) {
+            commands[i].SetGameData();
+        }
+        playData.SetData(BelbevioPlayData.Key.SceneID, currentScene);
+        playData.SetData(BelbevioPlayData.Key.CurrentCommand, currentCommand.name);
+        playData.SetData(BelbevioPlayData.Key.ScriptLineNum, scriptLineNum);
+        playData.SetArrayData(BelbevioPlayData.Key.Parameters, System.Array.ConvertAll(parameter.ToArray(), value => value.ToString()));
+        playData.Save();
     }
 
     // シーンID設定

@@ -152,6 +152,7 @@ class BelbevioSetImage : BelbevioCommand {
 					y = float.Parse(arg2);
 				}
 			}
+			layer.transform.localPosition = new Vector3(x, y, 0);
 			
 			Debug.Log("**IMG " + code[1] + " " + code[2] + " " + x + " " + y);
 		}else{

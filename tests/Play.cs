@@ -28,7 +28,13 @@ static class Play
 		return user;
 	}
 
-	public static void Start(string scene) => Runner.Start(scene, typeof(AudioManager).Assembly);
+	/// <summary>Loads a scene as the game's own scene changes do, after AudioManager.Clear.</summary>
+	public static void Start(string scene)
+	{
+		AudioManager.initialize();
+		AudioManager.Clear();
+		Runner.Start(scene, typeof(AudioManager).Assembly);
+	}
 
 	/// <summary>Plays a script of its own (tests/data) in SceneScenario, as the title or map starts one.</summary>
 	public static void Scenario(string sceneId)
@@ -45,6 +51,8 @@ static class Play
 
 	/// <summary>The one active object of that name (the stand-in's Find would make a blank one).</summary>
 	public static GameObject One(string name) => Runner.Find(name).Last();
+
+	public static string Text(string name) => One(name).GetComponent<UnityEngine.UI.Text>().text;
 
 	public static void NoErrors() => Assert.Empty(Runner.errors);
 }

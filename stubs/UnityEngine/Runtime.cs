@@ -153,11 +153,21 @@ namespace UnityEngine
 		/// pointer events and its Button's onClick, as Unity's event system sends them.</summary>
 		public static void Tap(GameObject target = null, float holdSeconds = 0)
 		{
+			Press(target);
+			Wait(holdSeconds);
+			Release(target);
+		}
+
+		public static void Press(GameObject target = null)
+		{
 			Input.mousePosition = target == null ? new Vector3(360, 640, 0) : target.transform.position;
 			Input.down = true;
 			Send<IPointerDownHandler>(target, h => h.OnPointerDown(new PointerEventData()));
 			Frame();
-			for (int i = 0; i < Frames(holdSeconds); i++) Frame();
+		}
+
+		public static void Release(GameObject target = null)
+		{
 			Input.up = true;
 			Send<IPointerUpHandler>(target, h => h.OnPointerUp(new PointerEventData()));
 			Send<IPointerClickHandler>(target, h => h.OnPointerClick(new PointerEventData()));
