@@ -44,6 +44,39 @@ static class Play
 		Runner.Frame();
 	}
 
+	public static void Title()
+	{
+		Start("SceneTitle");
+		Wait(1.5f);
+	}
+
+	/// <summary>The map, as Continue opens it, once its loading balloon is gone.</summary>
+	public static void Map()
+	{
+		Start("SceneMap");
+		Wait(4f);
+	}
+
+	/// <summary>Taps an icon, then the info window's OK.</summary>
+	public static void RunEvent(int place)
+	{
+		Click("MapIcon_" + place);
+		Wait(0.5f);
+		Click("OkButton", Runner.Find("OkButton").Count);
+		Wait(1f);
+	}
+
+	/// <summary>Taps through a scenario until the scene changes, then waits out the map's loading.</summary>
+	public static void TapThrough()
+	{
+		for (int i = 0; i < 20 && Runner.Scene == "SceneScenario"; i++)
+		{
+			Tap();
+			Wait(0.5f);
+		}
+		Wait(4f);
+	}
+
 	public static void Wait(float seconds) => Runner.Wait(seconds);
 	public static void Tap() => Runner.Tap();
 	public static void Click(string name, int n = 1) => Assert.True(Runner.Click(name, n), "no active " + name);

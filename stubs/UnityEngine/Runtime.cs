@@ -217,7 +217,7 @@ namespace UnityEngine
 				if (c is Text t && !string.IsNullOrEmpty(t.text))
 					sb.Append(indent + go.name + ": \"" + t.text.Replace("\n", "\\n") + "\"\n");
 				else if (c is Image i)
-					sb.Append(indent + go.name + " [" + (i.sprite == null ? "-" : i.sprite.name) + "]" + (i.color.a < 1 ? " a=" + i.color.a.ToString("0.##") : "") + "\n");
+					sb.Append(indent + go.name + " [" + (i.sprite == null ? "-" : i.sprite.name) + "]" + (i.color.a < 1 ? " a=" + (Math.Round(i.color.a, 2) + 0).ToString("0.##") : "") + "\n");
 			}
 			foreach (Transform child in go.transform.children.ToList()) Print(sb, child.gameObject, depth + 1);
 		}
