@@ -212,9 +212,7 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				// As in Unity, an exception in a message is logged and the frame goes on.
-				Runner.errors.Add(e.InnerException);
-				Console.Error.WriteLine(e.InnerException);
+				Runner.Log(e.InnerException);
 			}
 			return true;
 		}
@@ -233,7 +231,7 @@ namespace UnityEngine
 		/// <summary>Runs the routine up to its first yield now, then one step a frame.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			if (routine.MoveNext()) Runner.coroutines.Add((this, routine));
+			if (Runner.Step(routine)) Runner.coroutines.Add((this, routine));
 			return new Coroutine();
 		}
 	}

@@ -117,7 +117,7 @@ namespace UnityEngine
 			}
 			foreach (var (owner, routine) in coroutines.ToList())
 			{
-				if (!Live(owner) || !routine.MoveNext()) coroutines.Remove((owner, routine));
+				if (!Live(owner) || !Step(routine)) coroutines.Remove((owner, routine));
 			}
 			Time.time += Time.deltaTime;
 			foreach (var invoke in invokes.ToList())
@@ -140,6 +140,26 @@ namespace UnityEngine
 			}
 			Time.frameCount++;
 			Input.down = Input.up = false;
+		}
+
+		/// <summary>As in Unity, an exception in a message or coroutine is logged and the frame goes on.</summary>
+		internal static void Log(Exception e)
+		{
+			errors.Add(e);
+			Console.Error.WriteLine(e);
+		}
+
+		internal static bool Step(IEnumerator routine)
+		{
+			try
+			{
+				return routine.MoveNext();
+			}
+			catch (Exception e)
+			{
+				Log(e);
+				return false;
+			}
 		}
 
 		public static void Wait(float seconds)
