@@ -33,7 +33,9 @@ public class AssetBundleTests : IDisposable
 		Task.Run(Serve);
 		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
 
-		foreach (string dir in Directory.GetDirectories(Play.DataPath).Where(d => Path.GetFileName(d) == "_version")) Directory.Delete(dir, true);
+		string versions = Path.Combine(Play.DataPath, "_version");
+		if (Directory.Exists(versions)) Directory.Delete(versions, true);
+		Directory.CreateDirectory(Play.DataPath);
 		foreach (string file in Directory.GetFiles(Play.DataPath, "bundle_*")) File.Delete(file);
 		Play.Start("SceneLogo");
 
