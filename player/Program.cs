@@ -10,7 +10,6 @@ static class Program
 	static void Main()
 	{
 		Runner.Start("SceneLogo", typeof(AudioManager).Assembly);
-		Console.Write(Runner.Screen());
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
