@@ -180,10 +180,7 @@ namespace UnityEngine
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 	}
 
-	public class Behaviour : Component
-	{
-		public bool enabled { get; set; } = true;
-	}
+	public class Behaviour : Component { }
 
 	public class Coroutine { }
 

@@ -13,7 +13,7 @@ using UnityEngine.UI;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, Android }
+	public enum RuntimePlatform { LinuxPlayer, IPhonePlayer }
 
 	public static class Application
 	{
