@@ -48,15 +48,10 @@ namespace UnityEngine
 		/// "name(Clone)" with components of the same classes, children cloned alike, transforms copied.</summary>
 		public static Object Instantiate(Object original)
 		{
-			if (original is Component c)
-			{
-				GameObject clone = Clone(c.gameObject, c.gameObject.name + "(Clone)", null);
-				clone.SetActive(true);
-				return clone.components[c.gameObject.components.IndexOf(c)];
-			}
-			GameObject copy = Clone((GameObject)original, original.name + "(Clone)", null);
-			copy.SetActive(true);
-			return copy;
+			GameObject source = original as GameObject ?? ((Component)original).gameObject;
+			GameObject clone = Clone(source, source.name + "(Clone)", null);
+			clone.SetActive(true);
+			return original is Component c ? clone.components[source.components.IndexOf(c)] : clone;
 		}
 
 		static GameObject Clone(GameObject source, string name, Transform parent)

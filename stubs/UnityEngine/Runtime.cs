@@ -164,10 +164,8 @@ namespace UnityEngine
 
 		public static void Wait(float seconds)
 		{
-			for (int i = 0; i < Frames(seconds); i++) Frame();
+			for (int i = 0; i < (int)Math.Round(seconds / Time.deltaTime); i++) Frame();
 		}
-
-		static int Frames(float seconds) => (int)Math.Round(seconds / Time.deltaTime);
 
 		/// <summary>Presses and releases the screen, a frame each; with a target, that object gets the
 		/// pointer events and its Button's onClick, as Unity's event system sends them.</summary>
