@@ -39,6 +39,7 @@ class AssetBundleManager
 	{
 		completeAction = complete;
 		DonwLoaded = false;
+		versionList = null;
 		// The root "_version" list names further lists; each of those names the files to update.
 		monoBehaviour.StartCoroutine(DonwloadListFile("_version"));
 	}
@@ -65,6 +66,7 @@ class AssetBundleManager
 			{
 				Debug.Log(www.error);
 				Debug.Log(www.url);
+				DownloadFailed();
 			}
 			else
 			{
@@ -134,6 +136,7 @@ class AssetBundleManager
 				else
 				{
 					Debug.Log("NO_UPDATE_FILES");
+					DonwLoaded = true;
 					if ( completeAction != null )
 					{
 						completeAction.Invoke();
@@ -162,6 +165,7 @@ class AssetBundleManager
 			{
 				Debug.Log(www.error);
 				Debug.Log(www.url);
+				DownloadFailed();
 			}
 			else
 			{
@@ -184,8 +188,8 @@ class AssetBundleManager
 				
 				// できたバンドルの数だけインクリメント
 				downloadedNum++;
+				progress = 0;
 				
-				// A failed download stops the chain, and completeAction is then never called.
 				if (downloadedNum < assetBundleList.Count)
 				{
 					// 完了していないアセットバンドルがある場合は次を取得開始
@@ -194,12 +198,30 @@ class AssetBundleManager
 				else
 				{
 					Debug.Log("UPDATE_COMPLETE");
+					DonwLoaded = true;
 					if ( completeAction != null )
 					{
 						completeAction.Invoke();
 					}
 				}
 			}
+		}
+	}
+	
+	/// <summary>
+	/// Ends the update unfinished: the saved lists are dropped so that the next update fetches
+	/// everything again, and the caller is told (DonwLoaded stays false).
+	/// </summary>
+	private void DownloadFailed ()
+	{
+		string dir = Application.persistentDataPath + "/_version";
+		if (Directory.Exists(dir))
+		{
+			Directory.Delete(dir, true);
+		}
+		if ( completeAction != null )
+		{
+			completeAction.Invoke();
 		}
 	}
 	
@@ -225,12 +247,11 @@ class AssetBundleManager
 		//データを読み出し
 		var loadedList = LoadListFlie(path);
 		csv = csv.Replace("\r", string.Empty);
-		var csvList = csv.Split('\n');
+		var csvList = csv.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 		
 		for ( int i = 0; i < csvList.Length; ++i )
 		{
-			// Each line must be "name,version" with an integer version; a blank line, such as a
-			// trailing newline, makes data[1] throw.
+			// Each line must be "name,version" with an integer version; blank lines are skipped.
 			var data = csvList[i].Split(',');
 			var name = data[0];
 			var version = int.Parse(data[1]);

@@ -21,7 +21,7 @@ public class AudioBgm : AudioObject
 	{
 		fadeType = FadeType.None;
 		audioSource.loop = true;
-		audioSource.Play();
+		audioSource.PlayDelayed(dalay);
 	}
 	
 	void Update ()
@@ -88,9 +88,10 @@ public class AudioBgm : AudioObject
 		fadeType = FadeType.FadeOut;
 		fadeTime = time;
 		endVolume = audioSource.volume;
+		// A track that is not playing stays silent.
 		if (!audioSource.isPlaying)
 		{
-			audioSource.Play();
+			fadeType = FadeType.None;
 		}
 	}
 }

@@ -20,7 +20,7 @@ class BelbevioCrossFadeBgm : BelbevioCommand
 
 		// An optional fourth field overrides the default fade time in seconds.
 		if( code.Length > 3 ) {
-			fadeTime = float.Parse( code[3]);
+			fadeTime = float.Parse( code[3], System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		AudioManager.BgmCrossFade( nameAfter, nameBefore, fadeTime);

@@ -277,13 +277,13 @@ class BelbevioEngine {
 
             // #SELECT の時だけ、次の命令までの行を連結する
             if (scriptDataTmp[i] == BelbevioCommandList.SET_SELECT_BUTTON) {
-                // Following lines are joined with spaces until the next line starts with "#"; a
-                // #SELECT near the end of the script runs past the list and throws.
+                // Following lines are joined with spaces until the next line starts with "#" or the
+                // script ends.
                 do{
                     i++;
                     sb.Append(' ');
                     sb.Append (scriptDataTmp [i]);
-                }while(!scriptDataTmp[i+1].StartsWith("#"));
+                }while(i + 1 < scriptDataTmp.Count && !scriptDataTmp[i+1].StartsWith("#"));
             }
             scriptData.Add(sb.ToString());
         }

@@ -21,7 +21,7 @@ class BelbevioFadeInBgm : BelbevioCommand
 
 		// An optional third field gives the fade time in seconds.
 		if( code.Length > 2 ) {
-			fadeTime = float.Parse( code[2]);
+			fadeTime = float.Parse( code[2], System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		AudioManager.BgmFadeIn( name, fadeTime);

@@ -34,7 +34,7 @@ class BelbevioFadeInImage : BelbevioCommand
 
 		// フェードタイム取得
 		if( code.Length > 2 ) {
-			fadeTime = float.Parse( code[2]);
+			fadeTime = float.Parse( code[2], System.Globalization.CultureInfo.InvariantCulture);
 		} else {
 			fadeTime = BelbevioConfig.DEFAULT_FADE_TIME;
 		}

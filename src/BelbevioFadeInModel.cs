@@ -23,7 +23,7 @@ class BelbevioFadeInModel : BelbevioCommand
 		// 対象モデル取得
 		model = modelObject.transform.GetChild( 0).GetComponent<BelbevioModelBase>();
 
-		// Without a BelbevioModelBase the material stays unset, so Update relies on one being found.
+		// Without a BelbevioModelBase the material stays unset, and Update completes at once.
 		if( model != null ) {
 			// マテリアル取得
 			material = model.GetMaterial();
@@ -34,7 +34,7 @@ class BelbevioFadeInModel : BelbevioCommand
 			// フェード時間取得
 			fadeTime = 1.0f;
 			if( code.Length > 1 ) {
-				fadeTime = float.Parse( code[1]);
+				fadeTime = float.Parse( code[1], System.Globalization.CultureInfo.InvariantCulture);
 			}
 
 			Debug.Log( "**MODEL_FADE_IN " + fadeTime);
@@ -55,6 +55,7 @@ class BelbevioFadeInModel : BelbevioCommand
 
 	public override ResponseType Update()
 	{
+		if( material == null ) return ResponseType.Complete;
 		Color color = material.color;
 
 		if( Input.GetMouseButtonUp( 0) ) {

@@ -36,7 +36,7 @@ class BelbevioFadeInScreen : BelbevioCommand
 
 		// フェードタイム取得
 		if( code.Length > 1 ) {
-			fadeTime = float.Parse( code[1]);
+			fadeTime = float.Parse( code[1], System.Globalization.CultureInfo.InvariantCulture);
 		} else {
 			fadeTime = BelbevioConfig.DEFAULT_FADE_TIME;
 		}

@@ -17,7 +17,7 @@ class BelbevioFadeOutBgm : BelbevioCommand
 		float fadeTime = BelbevioConfig.DEFAULT_FADE_TIME;
 		// An optional third field gives the fade time in seconds.
 		if( code.Length > 2 ) {
-			fadeTime = float.Parse( code[2]);
+			fadeTime = float.Parse( code[2], System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		// BGMフェードアウト再生

@@ -33,7 +33,7 @@ class BelbevioFadeOutImage : BelbevioCommand
 
 		// フェードタイム取得
 		if( code.Length > 2 ) {
-			fadeTime = float.Parse( code[2]);
+			fadeTime = float.Parse( code[2], System.Globalization.CultureInfo.InvariantCulture);
 		} else {
 			fadeTime = BelbevioConfig.DEFAULT_FADE_TIME;
 		}

@@ -26,7 +26,7 @@ class BelbevioFadeOutModel : BelbevioCommand {
 			material.color = new Color(1f,1f,1f,1f);
 			fadeTime = 1f;
 			if(code.Length > 1){
-				fadeTime = float.Parse(code[1]);
+				fadeTime = float.Parse(code[1], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			Debug.Log("**MODEL_FADE_OUT " + fadeTime);
 		}
@@ -41,6 +41,8 @@ class BelbevioFadeOutModel : BelbevioCommand {
 	
 	public override ResponseType Update(){
 		
+		// No model was found by Entry: nothing to fade.
+		if (material == null) return ResponseType.Complete;
 		Color color = material.color;
 		
 		// A click jumps straight to fully transparent.

@@ -20,7 +20,7 @@ class BelbevioFadeOutScreen : BelbevioCommand {
 		// before.
 		SetImageAlpha(0);
 		if(code.Length > 1){
-			fadeTime = float.Parse(code[1]);
+			fadeTime = float.Parse(code[1], System.Globalization.CultureInfo.InvariantCulture);
 		}else{
 			fadeTime = BelbevioConfig.DEFAULT_FADE_TIME;
 		}

@@ -143,13 +143,13 @@ class BelbevioSetImage : BelbevioCommand {
 				if(engine.parameter.CheckVariable(arg1)){
 					x = engine.parameter.GetValue(arg1);
 				}else{
-					x = float.Parse(arg1);
+					x = float.Parse(arg1, System.Globalization.CultureInfo.InvariantCulture);
 				}
 				
                 if(engine.parameter.CheckVariable(arg2)){
 					y = engine.parameter.GetValue(arg2);
 				}else{
-					y = float.Parse(arg2);
+					y = float.Parse(arg2, System.Globalization.CultureInfo.InvariantCulture);
 				}
 			}
 			layer.transform.localPosition = new Vector3(x, y, 0);

@@ -32,7 +32,7 @@ class BelbevioWaitScene : BelbevioCommand {
         if(code.Length > 1) {
             // Throws on a non-numeric argument; the value is in seconds, compared with accumulated
             // frame time.
-            waitTime = float.Parse(code[1]);
+            waitTime = float.Parse(code[1], System.Globalization.CultureInfo.InvariantCulture);
         }
 
         Debug.Log("**WAIT " + waitTime);

@@ -80,6 +80,7 @@ public class McMapIcon : MonoBehaviour
             UnityEngine.UI.Image enableIcon = gameObject.GetComponent<UnityEngine.UI.Image>();
             enableIcon.color = new Color( 0.3f, 0.3f, 0.3f, 1.0f );
         }
+        else GetComponent<UnityEngine.UI.Image>().color = Color.white;
         
         McStatusWindowController.GuideType guideType = McStatusWindowController.GuideType.Add;
         if( dialogType == McInfoWindow.DialogType.Single )
@@ -87,8 +88,8 @@ public class McMapIcon : MonoBehaviour
             guideType = McStatusWindowController.GuideType.NotEnough;
         }
         
-        // Listeners are added, never removed, so calling Initialize twice on the same icon runs
-        // both handlers.
+        // The icon object is reused, so the previous event's handler is removed first.
+        GetComponent<UnityEngine.UI.Button>().onClick.RemoveAllListeners();
         GetComponent<UnityEngine.UI.Button>().onClick.AddListener( () =>
         {
             /// SE

@@ -125,6 +125,7 @@ public class McStatusWindowController : MonoBehaviour
 
 					// For a loss the red bar keeps the current length and the status bar is
 					// shortened, so the red part shows what is lost.
+					SetParam( i, userParam[i]);
 					upBar[i].transform.localScale = statusBar[i].transform.localScale;
 
 					Vector3 scale = statusBar[i].transform.localScale;
@@ -171,7 +172,7 @@ public class McStatusWindowController : MonoBehaviour
 	{
 		for( int i = 0; i < upBar.Length; i++ ) {
 			upBar[i].gameObject.SetActive( false);
-			paramText[i].text = userParam[i].ToString();
+			SetParam( i, userParam[i]);
 			correctionText[i].gameObject.SetActive( false);
 		}
 
@@ -195,6 +196,7 @@ public class McStatusWindowController : MonoBehaviour
 				float différenceStatusValue = param[i] - userParam[i];
 				SetParam( i, userParam[i] + (int)différenceStatusValue);
 			}
+			param.CopyTo( userParam, 0);
 		}
 	}
 
@@ -210,7 +212,7 @@ public class McStatusWindowController : MonoBehaviour
 	/// <summary>
 	/// 消滅時
 	/// </summary>
-	void OnDestory()
+	void OnDestroy()
 	{
 		stateManager = null;
 
@@ -304,6 +306,7 @@ public class McStatusWindowController : MonoBehaviour
 		}
 		
 		if( r >= 1.0f ) {
+			afterUserParam.CopyTo( userParam, 0);
 			stateManager.Goto( StateBlank);
 		}
 	}

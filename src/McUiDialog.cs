@@ -148,6 +148,8 @@ public class McUiDialog : MonoBehaviour
 	/// <param name="first">If set to <c>true</c> first.</param>
 	void StateShow( bool first)
 	{
+		// The open ease overshoots 1; the window stops at its full size.
+		tweenValue = Mathf.Min( tweenValue, 1.0f);
 		Color color = bg.color;
 		color.a = bgAlpha * tweenValue;
 		bg.color = color;

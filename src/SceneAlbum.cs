@@ -61,9 +61,9 @@ public class SceneAlbum : SceneBase
 		{
 			for( int j = 0; j < x; j++ )
 			{
-				// Samples one pixel from each 8x8 block; for a 256-wide source x is 32, so row i
-				// starts at i*2048, eight source rows down.
-				outData[i * x + j] = _return0[i * x * 8 * 8 + j * 8];
+				// Samples one pixel from each 8x8 block; row i starts eight source rows down, at
+				// i*8*width (i*2048 for a 256-wide source).
+				outData[i * x + j] = _return0[i * 8 * tex.width + j * 8];
 			}
 		}
 		
@@ -129,8 +129,8 @@ public class SceneAlbum : SceneBase
 	}
 
 
-    private void OnDestroy()
+    private new void OnDestroy()
     {
-        
+        base.OnDestroy();
     }
 }

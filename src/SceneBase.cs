@@ -85,7 +85,7 @@ public abstract class SceneBase : MonoBehaviour
 		}
 	}
 
-	void OnDestroy ()
+	protected void OnDestroy ()
 	{
 		Destroy();
 		userDataManager = null;

@@ -44,10 +44,9 @@ public class SequenceManager
 			if ( timer >= currentSequence.Time )
 			{
 				timer = 0;
-				// The action runs before the step is removed; if it calls Clear, RemoveAt on the
-				// empty list throws.
-				currentSequence.Execute();
+				// The step is removed before its action runs, so the action may Clear or add steps.
 				sequenceList.RemoveAt(0);
+				currentSequence.Execute();
 				if ( sequenceList.Count > 0 )
 				{
 					currentSequence = sequenceList[0];

@@ -68,12 +68,13 @@ public class AssetBundleTests : IDisposable
 		}
 	}
 
-	/// <summary>Starts an update on a MonoBehaviour and steps frames until it completes or 2 s pass.</summary>
-	AssetBundleManager Update()
+	/// <summary>Starts an update, on a new manager or the one given, and steps frames until it
+	/// completes or 2 s pass.</summary>
+	AssetBundleManager Update(AssetBundleManager manager = null)
 	{
 		lock (fetched) fetched.Clear();
 		completed = 0;
-		var manager = new AssetBundleManager(new GameObject("Updater").AddComponent<MonoBehaviour>());
+		manager ??= new AssetBundleManager(new GameObject("Updater").AddComponent<MonoBehaviour>());
 		manager.StartDownLoad(() => completed++);
 		for (int i = 0; i < 200 && completed == 0; i++)
 		{
@@ -89,8 +90,10 @@ public class AssetBundleTests : IDisposable
 	[Fact]
 	public void AFirstUpdateFetchesEveryListAndFileWithItsManifest()
 	{
+		files["_version/list_a.csv"] = "bundle_x,1\nbundle_y,1\n";
 		AssetBundleManager manager = Update();
 		Assert.Equal(1, completed);
+		Assert.True(manager.DonwLoaded);
 		Assert.Equal(new[] { "_version/_version.csv", "_version/list_a.csv", "_version/list_b.csv", "bundle_x", "bundle_y", "bundle_z",
 			"bundle_x.manifest", "bundle_y.manifest", "bundle_z.manifest" }, Fetched());
 		Assert.Equal("bundle_z,1", File.ReadAllText(Path.Combine(Play.DataPath, "_version", "list_b.csv")));
@@ -104,8 +107,7 @@ public class AssetBundleTests : IDisposable
 	[Fact]
 	public void LaterUpdatesFetchOnlyNewerAndNewFiles()
 	{
-		Update();
-		Update();
+		Update(Update());
 		Assert.Equal(1, completed);
 		Assert.Equal(new[] { "_version/_version.csv" }, Fetched());
 
@@ -136,13 +138,24 @@ public class AssetBundleTests : IDisposable
 	}
 
 	[Fact]
-	public void AServerErrorOnAFileStopsTheChainWithoutACrash()
+	public void AServerErrorEndsTheUpdateUnfinishedAndTheNextUpdateFetchesAgain()
 	{
+		files["_version/list_b.csv"] = null;
+		Assert.False(Update().DonwLoaded);
+		Assert.Equal(1, completed);
+
+		files["_version/list_b.csv"] = "bundle_z,1";
+		string bundle = files["bundle_y"];
 		files["bundle_y"] = null;
 		AssetBundleManager manager = Update();
-		Assert.Equal(0, completed);
+		Assert.Equal(1, completed);
+		Assert.False(manager.DonwLoaded);
 		Assert.Equal("bundle_y", Fetched().Last());
 		Assert.Equal(1, manager.GetDownloadedNum());
+
+		files["bundle_y"] = bundle;
+		Assert.True(Update().DonwLoaded);
+		Assert.Contains("bundle_y", Fetched());
 		Play.NoErrors();
 	}
 }

@@ -116,8 +116,10 @@ public class RunTests
 	[Fact]
 	public void InfoWindowShowsTheEventAndPreviewsGainsOrRequiredValues()
 	{
-		OnMap(1, "M0001", "K0001", "T0002");
+		McUserDataManager user = OnMap(1, "M0001", "K0001", "T0002");
+		user.GetStatus()[3] = 50;
 		Play.Map();
+		Transform bar = Play.One("Gauge_3").transform.FindChild("StatusBar");
 		Play.Click("MapIcon_0");
 		Play.Wait(0.5f);
 		Assert.Equal("map_icon_0", Play.One("PlaceIcon").GetComponent<Image>().sprite.name);
@@ -133,8 +135,10 @@ public class RunTests
 		Play.Click("MapIcon_6");
 		Play.Wait(0.5f);
 		Assert.Equal(new[] { "+5", "-5" }, Runner.Find("Correction").Select(o => o.GetComponent<Text>().text));
+		Assert.Equal(45f / McConfig.MaxStatus, bar.localScale.x, 4);   // the loss is shown cut off
 		Play.Click("CancelButton");
 		Play.Wait(0.2f);
+		Assert.Equal(50f / McConfig.MaxStatus, bar.localScale.x, 4);
 
 		Play.Click("MapIcon_3");
 		Play.Wait(0.5f);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -168,6 +169,9 @@ public class ScenarioTests
 		Play.Wait(0.6f);
 		Assert.False(title.isPlaying);
 		Assert.Contains("sound: bgm_map 1", Play.Screen());
+
+		Play.Tap();   // a fade-out of the stopped track
+		Assert.False(title.isPlaying);
 		Play.NoErrors();
 	}
 
@@ -198,6 +202,34 @@ public class ScenarioTests
 		Assert.True(model == null);
 		Assert.Equal(0, models.childCount);
 		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ModelFadesWithNoModelEndAtOnceAndASelectMayEndTheScript()
+	{
+		Play.Fresh();
+		Play.Scenario("T_NO_MODEL");
+		Play.Wait(0.6f);
+		Assert.Equal("はい", Play.One("SelectButton_0").transform.FindChild("Text").GetComponent<Text>().text);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ScriptTimesAreReadAlikeOnEveryLocale()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Play.Fresh();
+			Play.Scenario("T_WAIT");
+			Play.Wait(1f);
+			Assert.Equal("つぎ", Play.Text("MessageText_0"));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]

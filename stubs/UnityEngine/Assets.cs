@@ -71,6 +71,7 @@ namespace UnityEngine
 		public bool mute { get; set; }
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; playedTime = 0; }
+		public void PlayDelayed(float delay) { Play(); playedTime = -delay; }
 		public void Stop() => isPlaying = false;
 		public void Pause() => isPlaying = false;
 		/// <summary>A clip that does not loop stops after its length.</summary>
