@@ -11,7 +11,7 @@ using System.Collections.Generic;
 class AssetBundleManager
 {
 	public static readonly string LOCAL_PATH = "Assets/AssetBundles/";
-	public bool DonwLoaded
+	public bool Downloaded
 	{
 		get;
 		private set;
@@ -38,16 +38,16 @@ class AssetBundleManager
 	public void StartDownLoad( Action complete )
 	{
 		completeAction = complete;
-		DonwLoaded = false;
+		Downloaded = false;
 		versionList = null;
 		// The root "_version" list names further lists; each of those names the files to update.
-		monoBehaviour.StartCoroutine(DonwloadListFile("_version"));
+		monoBehaviour.StartCoroutine(DownloadListFile("_version"));
 	}
 	
 	/// <summary>
 	/// リストファイル取得
 	/// </summary>
-	public IEnumerator DonwloadListFile( string fileName )
+	public IEnumerator DownloadListFile( string fileName )
 	{
 		var filePath = "_version/" + fileName + ".csv";
 		string url = downloadPath + filePath;
@@ -113,7 +113,7 @@ class AssetBundleManager
 				// done.
 				if ( versionList.Count > 0 )
 				{
-					monoBehaviour.StartCoroutine(DonwloadListFile(versionList[0]));
+					monoBehaviour.StartCoroutine(DownloadListFile(versionList[0]));
 				}
 				else if ( assetBundleList.Count > 0 )
 				{
@@ -136,7 +136,7 @@ class AssetBundleManager
 				else
 				{
 					Debug.Log("NO_UPDATE_FILES");
-					DonwLoaded = true;
+					Downloaded = true;
 					if ( completeAction != null )
 					{
 						completeAction.Invoke();
@@ -198,7 +198,7 @@ class AssetBundleManager
 				else
 				{
 					Debug.Log("UPDATE_COMPLETE");
-					DonwLoaded = true;
+					Downloaded = true;
 					if ( completeAction != null )
 					{
 						completeAction.Invoke();
@@ -210,7 +210,7 @@ class AssetBundleManager
 	
 	/// <summary>
 	/// Ends the update unfinished: the saved lists are dropped so that the next update fetches
-	/// everything again, and the caller is told (DonwLoaded stays false).
+	/// everything again, and the caller is told (Downloaded stays false).
 	/// </summary>
 	private void DownloadFailed ()
 	{
@@ -245,7 +245,7 @@ class AssetBundleManager
 	private void CheckVersion ( List<string> list, string path, string csv )
 	{
 		//データを読み出し
-		var loadedList = LoadListFlie(path);
+		var loadedList = LoadListFile(path);
 		csv = csv.Replace("\r", string.Empty);
 		var csvList = csv.Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
 		
@@ -284,7 +284,7 @@ class AssetBundleManager
 	/// <summary>
 	/// リストデータ読み出し
 	/// </summary>
-	private Dictionary<string, int> LoadListFlie(string path)
+	private Dictionary<string, int> LoadListFile(string path)
 	{
 		Dictionary<string, int> verMap = new Dictionary<string, int>();
 		
@@ -309,11 +309,11 @@ class AssetBundleManager
 	/// <summary>
 	/// アセットロード
 	/// </summary>
-	public UnityEngine.Object LoadAsset (string assetBunbleName, string assetName)
+	public UnityEngine.Object LoadAsset (string assetBundleName, string assetName)
 	{
 		Debug.Log("LOAD_RESOURCE " + assetName);
 
-		string path = "ExternalData/" + assetBunbleName;
+		string path = "ExternalData/" + assetBundleName;
 		UnityEngine.Object obj = Resources.Load(path);
 
 		return obj;

@@ -93,7 +93,7 @@ public class AssetBundleTests : IDisposable
 		files["_version/list_a.csv"] = "bundle_x,1\nbundle_y,1\n";
 		AssetBundleManager manager = Update();
 		Assert.Equal(1, completed);
-		Assert.True(manager.DonwLoaded);
+		Assert.True(manager.Downloaded);
 		Assert.Equal(new[] { "_version/_version.csv", "_version/list_a.csv", "_version/list_b.csv", "bundle_x", "bundle_y", "bundle_z",
 			"bundle_x.manifest", "bundle_y.manifest", "bundle_z.manifest" }, Fetched());
 		Assert.Equal("bundle_z,1", File.ReadAllText(Path.Combine(Play.DataPath, "_version", "list_b.csv")));
@@ -141,7 +141,7 @@ public class AssetBundleTests : IDisposable
 	public void AServerErrorEndsTheUpdateUnfinishedAndTheNextUpdateFetchesAgain()
 	{
 		files["_version/list_b.csv"] = null;
-		Assert.False(Update().DonwLoaded);
+		Assert.False(Update().Downloaded);
 		Assert.Equal(1, completed);
 
 		files["_version/list_b.csv"] = "bundle_z,1";
@@ -149,12 +149,12 @@ public class AssetBundleTests : IDisposable
 		files["bundle_y"] = null;
 		AssetBundleManager manager = Update();
 		Assert.Equal(1, completed);
-		Assert.False(manager.DonwLoaded);
+		Assert.False(manager.Downloaded);
 		Assert.Equal("bundle_y", Fetched().Last());
 		Assert.Equal(1, manager.GetDownloadedNum());
 
 		files["bundle_y"] = bundle;
-		Assert.True(Update().DonwLoaded);
+		Assert.True(Update().Downloaded);
 		Assert.Contains("bundle_y", Fetched());
 		Play.NoErrors();
 	}
