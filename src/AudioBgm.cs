@@ -17,11 +17,11 @@ public class AudioBgm : AudioObject
 	private float endVolume;
 	private float fadeTime;
 
-	public override void Play(float dalay = 0.0f)
+	public override void Play(float delay = 0.0f)
 	{
 		fadeType = FadeType.None;
 		audioSource.loop = true;
-		audioSource.PlayDelayed(dalay);
+		audioSource.PlayDelayed(delay);
 	}
 	
 	void Update ()

@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class AudioSe : AudioObject
 {
-	public override void Play ( float dalay = 0.0f )
+	public override void Play ( float delay = 0.0f )
 	{
 		// Runs PlaySe after the delay in seconds; a playing sound restarts from the start.
-		Invoke("PlaySe",dalay);
+		Invoke("PlaySe",delay);
 	}
 
 	private void PlaySe ()

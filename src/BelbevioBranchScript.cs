@@ -23,42 +23,42 @@ class BelbevioBranchScript : BelbevioCommand
 
 		bool isJump = false;
 
-		int valueTmp = engine.parameter.GetValue( key);
+		int paramValue = engine.parameter.GetValue( key);
 
 		// An operator not listed here never jumps.
 		switch( condition) {
 		case "==":
-			if( valueTmp == value) {
+			if( paramValue == value) {
 				isJump = true;
 			}
 			break;
 
 		case "!=":
-			if( valueTmp != value) {
+			if( paramValue != value) {
 				isJump = true;
 			}
 			break;
 
 		case ">":
-			if( valueTmp > value) {
+			if( paramValue > value) {
 				isJump = true;
 			}
 			break;
 
 		case "<":
-			if( valueTmp < value) {
+			if( paramValue < value) {
 				isJump = true;
 			}
 			break;
 
 		case ">=":
-			if( valueTmp >= value) {
+			if( paramValue >= value) {
 				isJump = true;
 			}
 			break;
 
 		case "<=":
-			if( valueTmp <= value) {
+			if( paramValue <= value) {
 				isJump = true;
 			}
 			break;
@@ -69,6 +69,6 @@ class BelbevioBranchScript : BelbevioCommand
 			engine.JumpScript( jumpLabel);
 		}
 
-		Debug.Log( "**IF " + valueTmp + " " + condition + " " + value + " -> " + isJump);
+		Debug.Log( "**IF " + paramValue + " " + condition + " " + value + " -> " + isJump);
 	}
 }

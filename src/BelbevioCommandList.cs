@@ -58,7 +58,7 @@ class BelbevioCommandList {
     public const string FADE_OUT_MODEL  = "#MODEL_FADE_OUT";// モデルをフェードアウト
     public const string PLAY_BGM        = "#BGM";           // BGMを再生
     public const string STOP_BGM        = "#BGM_STOP";      // BGMを停止
-    public const string CORSS_FADE_BGM  = "#BGM_CROSS_FADE";// BGMをクロスフェード
+    public const string CROSS_FADE_BGM  = "#BGM_CROSS_FADE";// BGMをクロスフェード
     public const string FADE_IN_BGM     = "#BGM_FADE_IN";   // BGMをフェードイン
     public const string FADE_OUT_BGM    = "#BGM_FADE_OUT";  // BGMをフェードアウト
 
@@ -105,7 +105,7 @@ class BelbevioCommandList {
         SetCommand(FADE_OUT_MODEL, new BelbevioFadeOutModel(engine));
         SetCommand(PLAY_BGM, new BelbevioPlayBgm(engine));               // BGMを再生：音源名
         SetCommand(STOP_BGM, new BelbevioStopBgm(engine));               // BGMを停止
-        SetCommand(CORSS_FADE_BGM, new BelbevioCrossFadeBgm(engine));    // BGMをクロスフェード
+        SetCommand(CROSS_FADE_BGM, new BelbevioCrossFadeBgm(engine));    // BGMをクロスフェード
         SetCommand(FADE_IN_BGM, new BelbevioFadeInBgm(engine));          // BGMをフェードイン
         SetCommand(FADE_OUT_BGM, new BelbevioFadeOutBgm(engine));        // BGMをフェードアウト
 

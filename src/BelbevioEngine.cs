@@ -17,7 +17,7 @@ using System.Collections.Generic;
 class BelbevioEngine {
 
     // モードタイプ
-    public enum ModeTpye {
+    public enum ModeType {
         Normal,
         Skip
     }
@@ -41,7 +41,7 @@ class BelbevioEngine {
     private static string currentScene = null;
 
     // 起動モードの管理
-    public ModeTpye mode {
+    public ModeType mode {
             // Switched by Update: a one-second hold enters Skip, and releasing returns to Normal.
             get;
             set;
@@ -121,7 +121,7 @@ class BelbevioEngine {
 
         switch (mode)
         {
-            case ModeTpye.Normal:
+            case ModeType.Normal:
 
                 // A press starts the hold timer; any positive value keeps it counting each frame
                 // below.
@@ -145,13 +145,13 @@ class BelbevioEngine {
                     {
                         GetGameObject(BelbevioObjectManager.ObjectName.SkipModeImage).SetActive(true);
 
-                        mode = ModeTpye.Skip;
+                        mode = ModeType.Skip;
                     }
                 }
 
                 break;
 
-            case ModeTpye.Skip:
+            case ModeType.Skip:
 
                 // Releasing the touch leaves skip mode and resets the hold timer.
                 if (Input.GetMouseButtonUp(0))
@@ -159,7 +159,7 @@ class BelbevioEngine {
                     GetGameObject(BelbevioObjectManager.ObjectName.SkipModeImage).SetActive(false);
 
                     timer = 0f;
-                    mode = ModeTpye.Normal;
+                    mode = ModeType.Normal;
                 }
                 break;
         }
@@ -171,10 +171,10 @@ class BelbevioEngine {
         do {
 
             // 命令実行処理
-            BelbevioCommand.ResponseType responce = currentCommand.Update();
+            BelbevioCommand.ResponseType response = currentCommand.Update();
             
             // 次の命令を読み込む
-            if(responce == BelbevioCommand.ResponseType.Complete) {
+            if(response == BelbevioCommand.ResponseType.Complete) {
 
                 // 次の命令を読み込む
                 currentCommand = ReadScript();
@@ -187,8 +187,8 @@ class BelbevioEngine {
     }
 
     // 遅延更新処理
-    private void LateUpdete() {
-        // Not a Unity message name, so it is not invoked by the engine on its own.
+    private void LateUpdate() {
+        // BelbevioEngine is not a MonoBehaviour, so nothing calls this.
         if(Time.frameCount % 30 == 0) {
             System.GC.Collect();
         }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Switches the engine to the script whose id is the first argument; code[1] is required.
+/// Jumps to the line of the label given as the first argument; code[1] is required.
 /// </summary>
 class BelbevioJumpScript : BelbevioCommand {
 	
@@ -10,8 +10,8 @@ class BelbevioJumpScript : BelbevioCommand {
 	}
 
 	public override void Entry(string[] code){
-		string scriptId = code[1];
-		engine.JumpScript(scriptId);
-		Debug.Log("**JUMP " + scriptId);
+		string label = code[1];
+		engine.JumpScript(label);
+		Debug.Log("**JUMP " + label);
 	}
 }

@@ -140,7 +140,7 @@ class BelbevioObjectManager
 		Debug.Log("CLEAR_BELBEVIO_OBJECT");
 	}
 
-	///	Destory existing objects
+	///	Destroy existing objects
 	public void Destroy()
 	{
 		gameObjectList.Clear();

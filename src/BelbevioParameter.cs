@@ -88,7 +88,7 @@ class BelbevioParameter
 		return parameterArray;
 	}
 
-	///	Destory
+	///	Destroy
 	public void Destroy()
 	{
 		parameterArray = null;

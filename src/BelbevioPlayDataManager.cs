@@ -7,7 +7,7 @@ using System.IO;
 class BelbevioPlayDataManager
 {
 	BelbevioPlayData playData;
-	const char SEPARATER = ' ';		//Array data file separator
+	const char SEPARATOR = ' ';		//Array data file separator
 
 	///	Constructor
 	public BelbevioPlayDataManager()
@@ -106,7 +106,7 @@ class BelbevioPlayDataManager
 	{
 		// A space separator means elements that contain spaces split into extra items when read
 		// back.
-		playData.data[(int)key] = string.Join(SEPARATER.ToString(), array);
+		playData.data[(int)key] = string.Join(SEPARATOR.ToString(), array);
 	}
 
 	///	Returns the value of type "T" corresponding to the key that was passed
@@ -146,7 +146,7 @@ class BelbevioPlayDataManager
 		if (data != null)
 		{
 			// An empty stored string splits into one empty element, not an empty array.
-			return data.Split(SEPARATER);
+			return data.Split(SEPARATOR);
 		}
 		return null;
 	}

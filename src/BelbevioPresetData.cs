@@ -120,7 +120,7 @@ class BelbevioPresetData
 		return null;
 	}
 
-	///	Destory
+	///	Destroy
 	public void Destroy()
 	{
 		labelList.Clear();

@@ -188,7 +188,7 @@ class BelbevioSetMessage : BelbevioCommand {
 						
 						// After a click or in skip mode every remaining character is printed at
 						// once, one per frame.
-						if(repeat || engine.mode == BelbevioEngine.ModeTpye.Skip){
+						if(repeat || engine.mode == BelbevioEngine.ModeType.Skip){
 							repeat = true;
 							phase = PhaseType.MSG_SET;
 						}else{
@@ -221,7 +221,7 @@ class BelbevioSetMessage : BelbevioCommand {
 						cursorFrameCnt %= cursorFrames.Length;
 						cursorImage.sprite = cursorSprites[cursorFrames[cursorFrameCnt]];
 					}
-					if(Input.GetMouseButtonUp(0) || engine.mode == BelbevioEngine.ModeTpye.Skip){
+					if(Input.GetMouseButtonUp(0) || engine.mode == BelbevioEngine.ModeType.Skip){
 						cursorImage.gameObject.SetActive(false);
 						// msgCnt set to -1 marks the message done so the next Entry clears the
 						// lines.

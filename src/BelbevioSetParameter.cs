@@ -10,29 +10,29 @@ class BelbevioSetParameter : BelbevioCommand {
 	}
 
 	public override void Entry(string[] code){
-		string framentID = code[1];
-		string mathematicsType = code[2];
-		int framentValue = int.Parse(code[3]);
+		string parameterID = code[1];
+		string operatorType = code[2];
+		int operandValue = int.Parse(code[3]);
 		
-		int val = engine.parameter.GetValue(framentID);
+		int val = engine.parameter.GetValue(parameterID);
 		
 		// An unknown operator leaves the value unchanged, and it is written back as it was.
-		switch(mathematicsType){
-			case "=" : val = framentValue;
+		switch(operatorType){
+			case "=" : val = operandValue;
 				break;
-			case "+" : val += framentValue;
+			case "+" : val += operandValue;
 				break;
-			case "-" : val -= framentValue;
+			case "-" : val -= operandValue;
 				break;
 			// A value of 0 with "/" or "%" throws DivideByZeroException.
-			case "/" : val /= framentValue;
+			case "/" : val /= operandValue;
 				break;
-			case "%" : val %= framentValue;
+			case "%" : val %= operandValue;
 				break;
 		}
 		
-		engine.parameter.SetValue(framentID,val);
+		engine.parameter.SetValue(parameterID,val);
 		
-		Debug.Log("**PARAM[" + framentID + "] <- " + val);
+		Debug.Log("**PARAM[" + parameterID + "] <- " + val);
 	}
 }
