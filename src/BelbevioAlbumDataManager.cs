@@ -90,16 +90,16 @@ public class BelbevioAlbumDataManager {
 
         if(serializeAlbumData != null) {
 
-            string dir = BelbevioConfig.PLAY_DATA_DIR;
+            string path = BelbevioConfig.PLAY_DATA_DIR;
             string json = JsonUtility.ToJson(serializeAlbumData, true);
 
             // Writes to the play data folder, creating it on first save.
-            if(!Directory.Exists(dir)) {
-                Directory.CreateDirectory(dir);
+            if(!Directory.Exists(path)) {
+                Directory.CreateDirectory(path);
             }
 
-            dir += BelbevioConfig.AlbumDataFile;
-            File.WriteAllText(dir, json);
+            path += BelbevioConfig.AlbumDataFile;
+            File.WriteAllText(path, json);
 
             Debug.Log("SAVE_ALBUM_DATA");
         }
@@ -108,12 +108,12 @@ public class BelbevioAlbumDataManager {
     // ロード
     public void Load() {
 
-        string dir = BelbevioConfig.PLAY_DATA_DIR + BelbevioConfig.AlbumDataFile;
+        string path = BelbevioConfig.PLAY_DATA_DIR + BelbevioConfig.AlbumDataFile;
 
         // First run: no file exists, so default flags are built and saved immediately.
-        if(File.Exists(dir)) {
+        if(File.Exists(path)) {
 
-            string json = File.ReadAllText(dir);
+            string json = File.ReadAllText(path);
             // The loaded flag list is used as is; if it is shorter than the album list, index
             // lookups can throw.
             serializeAlbumData = JsonUtility.FromJson<BelbevioSerializeAlbumData>(json);

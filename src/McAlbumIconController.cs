@@ -23,8 +23,8 @@ public class McAlbumIconController : McButtonOk
 			image.sprite = Resources.LoadAll<Sprite>("Images/album_icon/album_icon")[id];
 			Initialize( () =>
 			           {
-				var iitem = new GameObject("AlbumImage").AddComponent<McAlbumImageController>();
-				iitem.Initialize(scene, albumData.cgName);
+				var albumImage = new GameObject("AlbumImage").AddComponent<McAlbumImageController>();
+				albumImage.Initialize(scene, albumData.cgName);
 			} );
 		}
 		else

@@ -193,8 +193,8 @@ public class McStatusWindowController : MonoBehaviour
 		} else {
 			for( int i = 0; i < statusBar.Length; i++ )  {
 				stateManager.Goto( StateBlank);
-				float différenceStatusValue = param[i] - userParam[i];
-				SetParam( i, userParam[i] + (int)différenceStatusValue);
+				float differenceStatusValue = param[i] - userParam[i];
+				SetParam( i, userParam[i] + (int)differenceStatusValue);
 			}
 			param.CopyTo( userParam, 0);
 		}

@@ -48,13 +48,13 @@ public class SceneAlbum : SceneBase
 		int x = tex.width / 8;
         int y = tex.height / 8;
         
-        Color[] _return0 = tex.GetPixels( 0, 0, tex.width, tex.height );
+        Color[] pixels = tex.GetPixels( 0, 0, tex.width, tex.height );
 		
 		
 		
 		Color[] outData = new Color[x * y];
 		
-		Debug.Log( _return0.Length );
+		Debug.Log( pixels.Length );
 		Debug.Log( outData.Length );
 		
 		for( int i = 0; i < y; i++ )
@@ -63,7 +63,7 @@ public class SceneAlbum : SceneBase
 			{
 				// Samples one pixel from each 8x8 block; row i starts eight source rows down, at
 				// i*8*width (i*2048 for a 256-wide source).
-				outData[i * x + j] = _return0[i * 8 * tex.width + j * 8];
+				outData[i * x + j] = pixels[i * 8 * tex.width + j * 8];
 			}
 		}
 		
@@ -120,12 +120,12 @@ public class SceneAlbum : SceneBase
 		
 		
 		
-		Texture2D _return = new Texture2D( x, y );
+		Texture2D blurTexture = new Texture2D( x, y );
 		
-		_return.SetPixels( tempData );
-		_return.Apply();
+		blurTexture.SetPixels( tempData );
+		blurTexture.Apply();
 		
-		return _return;
+		return blurTexture;
 	}
 
 

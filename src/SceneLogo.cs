@@ -1,14 +1,14 @@
 using UnityEngine;
-///<summarry> (ロゴシーン)</summarry>
+///<summary> (ロゴシーン)</summary>
 internal class SceneLogo : SceneBase
 {
-    /// <summarry>時間</summarry>
+    /// <summary>時間</summary>
     private float time = 0.0f;
 
-    /// <summarry> ロゴオブジェクト</summarry>
+    /// <summary> ロゴオブジェクト</summary>
     private GameObject logo = null;
 
-    /// <summarry>初期化処理</summarry>
+    /// <summary>初期化処理</summary>
     protected override void Initialize()
     {
         // Caps the game at 60 frames per second for every scene after the logo.
@@ -30,7 +30,7 @@ internal class SceneLogo : SceneBase
         }
     }
 
-    /// <summarry>終了処理</summarry>
+    /// <summary>終了処理</summary>
     protected override void Destroy()
     {
         /// ロゴオブジェクトの削除
@@ -39,7 +39,7 @@ internal class SceneLogo : SceneBase
         Debug.Log("DESTROY_SCENE_LOGO");
     }
 
-    /// <summarry>待機</summarry>
+    /// <summary>待機</summary>
     private void StateIdle( bool first )
     {
         // Polled every frame until the splash ends; the logo is shown after about one 30 fps
@@ -56,7 +56,7 @@ internal class SceneLogo : SceneBase
             SceneFadeOut( StateLogo );                      /// フェードイン＆ロゴへの遷移
         }
     }
-    /// <summarry>ロゴ表示</summarry>
+    /// <summary>ロゴ表示</summary>
     private void StateLogo( bool first )
     {
         if( first )

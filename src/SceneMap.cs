@@ -145,7 +145,7 @@ public class SceneMap : SceneBase {
 		animWindow = GameObject.Find("AnimWindow").GetComponent<McAnimWindowController>();
 		animWindow.Initialize();
 
-		SceneFadeOut( StateViewMucus );
+		SceneFadeOut( StateViewLoadingScreen );
 	}
 	
 
@@ -338,7 +338,7 @@ public class SceneMap : SceneBase {
 	
 
 	//	マップマシュマロ演出
-	private void StateViewMucus(bool first) {
+	private void StateViewLoadingScreen(bool first) {
 		if (first) {
 			loadingScreen.StartAnim();
 			time = 0;
