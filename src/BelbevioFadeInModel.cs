@@ -32,7 +32,7 @@ class BelbevioFadeInModel : BelbevioCommand
 			material.color = new Color( 1.0f, 1.0f, 1.0f, 0.0f);
 
 			// フェード時間取得
-			fadeTime = 1.0f;
+			fadeTime = BelbevioConfig.DEFAULT_FADE_TIME;
 			if( code.Length > 1 ) {
 				fadeTime = float.Parse( code[1], System.Globalization.CultureInfo.InvariantCulture);
 			}

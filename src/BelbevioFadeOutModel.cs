@@ -24,7 +24,7 @@ class BelbevioFadeOutModel : BelbevioCommand {
 			// Alpha starts at 1 whatever the model showed before, so the fade always runs the full
 			// range.
 			material.color = new Color(1f,1f,1f,1f);
-			fadeTime = 1f;
+			fadeTime = BelbevioConfig.DEFAULT_FADE_TIME;
 			if(code.Length > 1){
 				fadeTime = float.Parse(code[1], System.Globalization.CultureInfo.InvariantCulture);
 			}

@@ -42,7 +42,7 @@ class BelbevioObjectManager
 			imageLayer.transform.SetParent(canvas.transform);
 			imageLayer.transform.localScale = Vector3.one;
 			imageLayer.transform.localRotation = Quaternion.Euler(Vector3.zero);
-			imageLayer.rectTransform.sizeDelta = new Vector2(720f, 1280f);
+			imageLayer.rectTransform.sizeDelta = new Vector2(BelbevioConfig.SCREEN_WIDTH, BelbevioConfig.SCREEN_HEIGHT);
 			imageLayer.rectTransform.anchoredPosition = Vector3.zero;
 			imageLayer.transform.localPosition = Vector3.zero;
 			imageLayer.color = new Color(1, 1, 1, 1);
@@ -53,8 +53,7 @@ class BelbevioObjectManager
 			gameObjectList.Add(name, imageLayer.gameObject);
 		}
 		InsertObject(ObjectName.NameText).GetComponent<Text>().text = string.Empty;
-		// The message text count of 3 is fixed here and in Clear, not taken from BelbevioConfig.
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < BelbevioConfig.MESSAGE_LINE_MAX; i++)
 		{
 			InsertObject(ObjectName.MessageText, i).GetComponent<Text>().text = string.Empty;
 		}
@@ -124,15 +123,13 @@ class BelbevioObjectManager
 			image.gameObject.SetActive(false);
 		}
 		GetObject(ObjectName.NameText).GetComponent<Text>().text = string.Empty;
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < BelbevioConfig.MESSAGE_LINE_MAX; i++)
 		{
 			GetObject(ObjectName.MessageText, i).GetComponent<Text>().text = string.Empty;
 		}
 		GetObject(ObjectName.MessageWindow).SetActive(false);
 		GetObject(ObjectName.CursorImage).SetActive(false);
-		// Only three select buttons are hidden here, while the constructor registers
-		// SELECT_BUTTON_MAX of them.
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < BelbevioConfig.SELECT_BUTTON_MAX; i++)
 		{
 			GetObject(ObjectName.SelectButton, i).SetActive(false);
 		}

@@ -42,23 +42,23 @@ class BelbevioPresetData
 				string[] tokens = line.Split(' ');
 				switch (tokens[0])
 				{
-					case "#LABEL":
+					case BelbevioCommandList.SET_LABEL:
 						// Dictionary.Add throws on a repeated label or ID, so each must appear
 						// once per script; call Clear before loading another.
 						labelList.Add(tokens[1], i);
 						Debug.Log("**LABEL " + tokens[1] + " " + i);
 						break;
-					case "#IMG_LOAD":
+					case BelbevioCommandList.LOAD_IMAGE:
 						imageList.Add(tokens[1], tokens[2]);
 						Debug.Log("**IMG_LOAD " + tokens[1] + " " + tokens[2]);
 						break;
-					case "#SND_LOAD":
+					case BelbevioCommandList.LOAD_SOUND:
 						// Only the part before the first dot is kept, e.g. "bgm01.ogg" is stored
 						// as "bgm01", which suits Resources.Load.
 						soundList.Add(tokens[1], tokens[2].Split('.')[0]);
 						Debug.Log("**SND_LOAD " + tokens[1] + " " + tokens[2]);
 						break;
-					case "#MODEL_LOAD":
+					case BelbevioCommandList.LOAD_MODEL:
 						modelList.Add(tokens[1], tokens[2]);
 						Debug.Log("**MODEL_LOAD " + tokens[1] + " " + tokens[2]);
 						break;

@@ -77,9 +77,9 @@ class BelbevioSetMessage : BelbevioCommand {
         cursorSprites = Resources.LoadAll<Sprite>("Images/ui/cursor");
         
         textData = engine.playData.GetArrayData(BelbevioPlayData.Key.MessageText);
-        // Three slots for the message lines when no saved text exists.
+        // One slot per message line when no saved text exists.
         if(textData == null){
-            textData = new string[3];
+            textData = new string[BelbevioConfig.MESSAGE_LINE_MAX];
         }else{
             int textLength = 0;
             for (int i = 0; i < textData.Length; i++) {
@@ -97,7 +97,6 @@ class BelbevioSetMessage : BelbevioCommand {
         messageText = new Text[BelbevioConfig.MESSAGE_LINE_MAX];
         for (int i = 0; i < messageText.Length; i++) {
             messageText[i]= engine.GetGameObject(BelbevioObjectManager.ObjectName.MessageText,i).GetComponent<Text>();
-            // Line count follows MESSAGE_LINE_MAX, while textData may hold only three entries.
             if(textData[i] != null){
                 messageText[i].text = textData[i];
             }else{

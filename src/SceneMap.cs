@@ -100,15 +100,15 @@ public class SceneMap : SceneBase {
 				// 0 always shows, 1 shows only once UNLOCK_VALUE has been seen, 2 only while it
 				// has not. Any other type never shows.
 				switch (unlockType) {
-				case 0:
+				case McEventMaster.UnlockType.None:
 					isCreate = true;
 					break;
-				case 1:
+				case McEventMaster.UnlockType.ReadEvent:
 					if (userDataManager.GetEventStatus(unlockValue)) {
 						isCreate = true;
 					}
 					break;
-				case 2:
+				case McEventMaster.UnlockType.UnreadEvent:
 					if (!userDataManager.GetEventStatus(unlockValue)) {
 						isCreate = true;
 					}
@@ -219,7 +219,7 @@ public class SceneMap : SceneBase {
 
 		// Type 1 ends a playthrough: Continue is turned off, start status is updated for the next
 		// run and the clear count rises.
-		if (type == 1) {
+		if (type == McEventMaster.EventType.Ending) {
 			userData.continueFlg = false;
 			//	1週終了
 			userDataManager.UpdateStartStatus();
@@ -241,7 +241,7 @@ public class SceneMap : SceneBase {
 		
 		// Type 2 stays on the map. Its seen flag is set later in StateUpdateStatus, after the old
 		// value has been read.
-		if (type == 2) {
+		if (type == McEventMaster.EventType.Sub) {
 			SetState( StateCharaAnim );
 		} else {
 			userDataManager.SetEventStatus(execEventID, true);
@@ -280,7 +280,7 @@ public class SceneMap : SceneBase {
 		}
 
 		// Only UNLOCK_TYPE 0 events open by date; the others enter through NEXT_EVENT.
-		query = "select * from EventMaster where OPEN_DAY = "+day+" and UNLOCK_TYPE = " + 0;
+		query = "select * from EventMaster where OPEN_DAY = "+day+" and UNLOCK_TYPE = " + McEventMaster.UnlockType.None;
 		table = db.ExecuteQuery(query);
 		for (int i = 0; i < table.Rows.Count; i++) {
 			string eventID = (string)table.Rows[i]["ID"];
@@ -304,7 +304,7 @@ public class SceneMap : SceneBase {
 
 		if (nextEventID != null) {
 			//	次のイベント調査
-			SqliteDatabase db = new SqliteDatabase("game_data.db");
+			SqliteDatabase db = new SqliteDatabase(McConfig.DataBaseFile);
 			string query = "select EVENT_TYPE from EventMaster where ID = '" + EscapeSql(nextEventID) + "'";
 			DataTable table = db.ExecuteQuery(query);
 			// Throws if nextEventID is not in EventMaster.
@@ -313,7 +313,7 @@ public class SceneMap : SceneBase {
 
 		// A type 1 next event comes before the day limit. Example: if PlayLimitDay were 30,
 		// finishing day 30 gives 31, which leads to the bad ending.
-		if (type == 1) {
+		if (type == McEventMaster.EventType.Ending) {
 			List<string> cur = userDataManager.GetCurrentEvents();
 			cur.Clear();
 			cur.Add(nextEventID);
