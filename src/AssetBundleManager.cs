@@ -314,9 +314,7 @@ class AssetBundleManager
 		Debug.Log("LOAD_RESOURCE " + assetName);
 
 		string path = "ExternalData/" + assetBundleName;
-		UnityEngine.Object obj = Resources.Load(path);
-
-		return obj;
+		return Resources.Load(path);
 	}
 	
 	/// <summary>

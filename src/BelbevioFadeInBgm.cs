@@ -11,8 +11,7 @@ class BelbevioFadeInBgm : BelbevioCommand
 
 	public override void Entry( string[] code)
 	{
-		string nameTmp = code[1];
-		string name = engine.presetData.GetSoundName( nameTmp);
+		string name = engine.presetData.GetSoundName( code[1]);
 
 		AudioManager.Load( name, AudioManager.AudioType.Bgm, true);
 

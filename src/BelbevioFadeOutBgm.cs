@@ -8,8 +8,7 @@ class BelbevioFadeOutBgm : BelbevioCommand
 
 	public override void Entry( string[] code)
 	{
-		string nameTmp = code[1];
-		string name = engine.presetData.GetSoundName( nameTmp);
+		string name = engine.presetData.GetSoundName( code[1]);
 
 		AudioManager.Load( name, AudioManager.AudioType.Bgm, true);
 

@@ -214,10 +214,10 @@ class BelbevioSetImage : BelbevioCommand {
         // アセットバンドルから読み込み
         Object obj = engine.assetBundle.LoadAsset(assetName, fileName);
 
-        Texture2D text = obj as Texture2D;
+        Texture2D texture = obj as Texture2D;
         // ここでスプライト作成
-        image.sprite = Sprite.Create(obj as Texture2D,
-                                            new Rect(0,0,text.width,text.height),
+        image.sprite = Sprite.Create(texture,
+                                            new Rect(0,0,texture.width,texture.height),
                                             Vector2.zero);
 
         // ImageのサイズをSpriteのサイズで初期化

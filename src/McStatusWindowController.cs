@@ -193,8 +193,7 @@ public class McStatusWindowController : MonoBehaviour
 		} else {
 			for( int i = 0; i < statusBar.Length; i++ )  {
 				stateManager.Goto( StateBlank);
-				float differenceStatusValue = param[i] - userParam[i];
-				SetParam( i, userParam[i] + (int)differenceStatusValue);
+				SetParam( i, param[i]);
 			}
 			param.CopyTo( userParam, 0);
 		}

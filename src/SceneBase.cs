@@ -120,7 +120,7 @@ public abstract class SceneBase : MonoBehaviour
 		// next scene.
 		AudioManager.BgmFadeOutAll(McConfig.SceneFadeTime);
 		nextScene = scene;
-		SceneFadeIn(new Action<bool>(StateChangeScene),sprite);
+		SceneFadeIn(StateChangeScene,sprite);
 	}
 
 	/// <summary>
@@ -168,7 +168,7 @@ public abstract class SceneBase : MonoBehaviour
 	{
 		completeAction = onComplete;
 		fadeSprite = sprite;
-		SetState(new Action<bool>(StateFadeOut));
+		SetState(StateFadeOut);
 	}
 	
 	/// <summary>
@@ -178,7 +178,7 @@ public abstract class SceneBase : MonoBehaviour
 	{
 		completeAction = onComplete;
 		fadeSprite = sprite;
-		SetState(new Action<bool>(StateFadeIn));
+		SetState(StateFadeIn);
 	}
 	
 	/// <summary>
@@ -245,7 +245,7 @@ public abstract class SceneBase : MonoBehaviour
 				}
 				else
 				{
-					SetState(new Action<bool>(StateBlank));
+					SetState(StateBlank);
 				}
 			}
 		}
@@ -275,7 +275,7 @@ public abstract class SceneBase : MonoBehaviour
 				}
 				else
 				{
-					SetState(new Action<bool>(StateBlank));
+					SetState(StateBlank);
 				}
 			}
 		}

@@ -28,7 +28,7 @@ public class SceneMap : SceneBase {
 
 		int day = userData.day;
 
-		loadingScreen = (McMapLoadingScreenController)Object.Instantiate(Resources.Load<McMapLoadingScreenController>("Prefabs/LoadingScreen"));
+		loadingScreen = Object.Instantiate(Resources.Load<McMapLoadingScreenController>("Prefabs/LoadingScreen"));
 		loadingScreen.Initialize(GetCanvas(), day);
 
 		// Runs on the first map entry of a run: builds the event list for the day and saves once,
@@ -214,8 +214,7 @@ public class SceneMap : SceneBase {
 		}
 
 		//	イベント更新
-		DataRow data = eventData;
-		int type = (int)data["EVENT_TYPE"];
+		int type = (int)eventData["EVENT_TYPE"];
 
 		// Type 1 ends a playthrough: Continue is turned off, start status is updated for the next
 		// run and the clear count rises.
@@ -226,7 +225,7 @@ public class SceneMap : SceneBase {
 			userData.clearCnt++;
 
 		} else {
-			string nextEventID = (string)data["NEXT_EVENT"];
+			string nextEventID = (string)eventData["NEXT_EVENT"];
 
 			// Swaps the executed event for its successor without duplicates, then prunes and
 			// extends the list for tomorrow before the day is advanced.
