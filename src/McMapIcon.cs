@@ -77,8 +77,8 @@ public class McMapIcon : MonoBehaviour
         {
             dialogType = McInfoWindow.DialogType.Single;
             
-            UnityEngine.UI.Image enableIcon = gameObject.GetComponent<UnityEngine.UI.Image>();
-            enableIcon.color = new Color( 0.3f, 0.3f, 0.3f, 1.0f );
+            UnityEngine.UI.Image iconImage = gameObject.GetComponent<UnityEngine.UI.Image>();
+            iconImage.color = new Color( 0.3f, 0.3f, 0.3f, 1.0f );
         }
         else GetComponent<UnityEngine.UI.Image>().color = Color.white;
         
